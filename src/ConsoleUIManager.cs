@@ -101,7 +101,7 @@ public class ConsoleUIManager : MonoBehaviour
 
 		if (displayText == null)
 		{
-			Destroy(consoleDisplaySingle);
+			Destroy(display);
 			return;
 		}
 

@@ -138,7 +138,7 @@ public class PlayerController : MonoBehaviour
 
 	private void Move()
 	{
-		targetSpeed = _input.Player.Sprint.triggered ? SprintSpeed : MoveSpeed;
+		targetSpeed = _input.Player.Sprint.IsPressed() ? SprintSpeed : MoveSpeed;
 		Debug.Log(targetSpeed);
 	}
 

@@ -21,6 +21,8 @@ public class InputAction
 	// Enabled, and its control held.
 	public bool triggered => enabled && InputSystem.held.Contains(binding);
 
+	public bool IsPressed() => triggered;
+
 	public void Enable() => enabled = true;
 
 	public void Disable() => enabled = false;
