@@ -65,8 +65,7 @@ public class PlayerSpawnManager : NetworkBehaviour
 			{
 				Debug.Log("Spawning character with id: " + clientId);
 
-				Vector3 pos = position;
-				Debug.Log(pos + " : " + rotation);
+				Debug.Log(position + " : " + rotation);
 
 				GameObject newPlayer = Instantiate(playerPrefab,position,rotation);
 				Debug.Log("2");
